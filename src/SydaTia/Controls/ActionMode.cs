@@ -1,0 +1,10 @@
+namespace SydaTia.Controls {
+    /// <summary>
+    /// None is 0, the default for an unset field of this type.
+    /// </summary>
+    public enum ActionMode {
+        None,
+        JoinMeeting,
+        ShareScreen
+    }
+}
