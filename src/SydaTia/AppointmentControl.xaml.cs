@@ -410,7 +410,7 @@ namespace SydaTia
 
             // Normal accounts cannot change capacity on edit, so the edit combo holds only the
             // meeting's current capacity.
-            if (App.AccountType == AccountType.Normal)
+            if (App.AccountType == AccountType.Shared)
             {
                 RoomCapacityListForEditMeeting.Clear();
                 RoomCapacityListForEditMeeting.Add(appointmentInfo.ConfNumParties);
@@ -456,6 +456,10 @@ namespace SydaTia
                 WatermarkFeatureCheckBox.IsChecked = false;
             }
             InterpretationFeatureCheckBox.IsChecked = appointmentInfo.EnableInterpretation;
+            // An unset video option shows as on, the form's default.
+            (appointmentInfo.OptionVideoHostStatus == OptionVideoHostStatus.No ? hostUnchecked : hostChecked).IsChecked = true;
+            (appointmentInfo.OptionVideoParticipantsStatus == OptionVideoParticipantsStatus.No ? attendeeUnchecked : attendeeChecked).IsChecked = true;
+            optionJbh.IsChecked = appointmentInfo.OptionJbhStatus == OptionJbhStatus.Yes;
 
             UpdateMeetingRoomsCapacityInfo();
 
@@ -488,6 +492,9 @@ namespace SydaTia
                 WatermarkFeatureCheckBox.Visibility = Visibility.Hidden;
                 WatermarkFeatureCheckBox.IsChecked = false;
                 InterpretationFeatureCheckBox.IsChecked = false;
+                hostChecked.IsChecked = true;
+                attendeeChecked.IsChecked = true;
+                optionJbh.IsChecked = false;
 
                 // With auto-increasing capacity the count is prefilled with the initial capacity.
                 // The input container is collapsed below, so the user never types it.
@@ -509,7 +516,7 @@ namespace SydaTia
                 this.inputConcurrentCountPlaceholder.Visibility = Visibility.Hidden;
             }
 
-            if (App.AccountType == AccountType.Normal)
+            if (App.AccountType == AccountType.Shared)
             {
                 StartAheadGrid.Visibility = Visibility.Visible;
                 SharedCapacityContainer.Visibility = Visibility.Visible;
@@ -548,7 +555,7 @@ namespace SydaTia
 
             // For normal accounts the time, duration, capacity and start-ahead are locked on edit.
             // Other account types can still change them.
-            if (App.AccountType == AccountType.Normal)
+            if (App.AccountType == AccountType.Shared)
             {
                 datePicker.IsEnabled = isConfigMode;
                 timeInput.IsEnabled = isConfigMode;
@@ -703,6 +710,9 @@ namespace SydaTia
             ConfInfo.OnlyAuthenticatedUserCanJoin = this.OnlyAuthenticatedUserCanJoinCheckBox.IsChecked == true;
             ConfInfo.EnableWatermark = this.WatermarkFeatureCheckBox.IsChecked == true;
             ConfInfo.EnableInterpretation = this.InterpretationFeatureCheckBox.IsChecked == true;
+            ConfInfo.OptionVideoHostStatus = hostChecked.IsChecked == true ? OptionVideoHostStatus.Yes : OptionVideoHostStatus.No;
+            ConfInfo.OptionVideoParticipantsStatus = attendeeChecked.IsChecked == true ? OptionVideoParticipantsStatus.Yes : OptionVideoParticipantsStatus.No;
+            ConfInfo.OptionJbhStatus = optionJbh.IsChecked == true ? OptionJbhStatus.Yes : OptionJbhStatus.No;
 
             // The host password must be 6 to 10 characters. The input filters already limit it to
             // letters and digits and to at most 10. An unchecked box sends an empty key.
@@ -727,7 +737,7 @@ namespace SydaTia
 
             if (OperateMode == AppointmentControlOperateMode.Schedule)
             {
-                if (App.AccountType == AccountType.Normal)
+                if (App.AccountType == AccountType.Shared)
                 {
                     // The combo items are built from RoomsCapacityList in the same order, so the
                     // selected index maps straight to a capacity.
@@ -754,7 +764,7 @@ namespace SydaTia
                 // An edit keeps the existing meeting number; the modify calls do not return one.
                 meetingNumber = ConfInfo.MeetingNumber;
 
-                if (App.AccountType == AccountType.Normal)
+                if (App.AccountType == AccountType.Shared)
                 {
                     isSuccess = App.ConferenceService.ModifyShareModeMeeting(ConfInfo, out meetingStatus,
                         out errorMsg);
@@ -799,7 +809,7 @@ namespace SydaTia
                         showWnd.MeetingID = meetingNumber;
                         showWnd.MeetingTime = ConfInfo.StartTime;
 
-                        if (App.AccountType == AccountType.Normal)
+                        if (App.AccountType == AccountType.Shared)
                         {
                             showWnd.MeetingCapacity = ConfInfo.ConfNumParties;
                         }
@@ -832,7 +842,7 @@ namespace SydaTia
                         {
                             window.InviteVirtualMeetingId = model.VirtualConfId ?? 0;
                         }
-                        if (showWnd != null && showWnd.operation == ScheduleSuccessPromptWindow.Operation.invite)
+                        if (showWnd != null && showWnd.operation == ScheduleSuccessPromptWindowOperation.Invite)
                         {
                             window.ShowInviteBox();
                         }
@@ -862,7 +872,7 @@ namespace SydaTia
                                 {
                                     window.ShowMessageBox(FindResource("appointment_ConcurrentReserveError").ToString(), string.Empty);
                                 }
-                                else if (App.AccountType == AccountType.Normal)
+                                else if (App.AccountType == AccountType.Shared)
                                 {
                                     window.ShowMessageBox(FindResource("ReserveRoomErrorDescription").ToString(), string.Empty);
                                 }
@@ -883,7 +893,7 @@ namespace SydaTia
                             {
                                 window.ShowMessageBox(FindResource("appointment_reserveFailed").ToString(), errorMsg);
                             }
-                            else if (App.AccountType == AccountType.Normal)
+                            else if (App.AccountType == AccountType.Shared)
                             {
                                 window.ShowMessageBox(FindResource("ReserveRoomError").ToString(), errorMsg);
                             }
@@ -1404,7 +1414,7 @@ namespace SydaTia
 
         private void UpdateMeetingRoomsCapacityInfo()
         {
-            if (App.AccountType == AccountType.Normal)
+            if (App.AccountType == AccountType.Shared)
             {
                 UpdateAvailableRooms();
             }

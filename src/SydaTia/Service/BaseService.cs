@@ -19,17 +19,17 @@ namespace SydaTia.Service
     /// RalbeVikNetworkException when there is no connection, so an instance only exists once a
     /// connectivity check has passed.
     /// </summary>
-    public class BaseService1<T> : IDisposable
-        where T : SydaTia.Models.Response.SimpleResult1
+    public class BaseService<T> : IDisposable
+        where T : SydaTia.Models.Response.SimpleResult
     {
         protected HttpClient httpClient;
         public const string SuccessResult = "success";
         protected Logger logger = LogManager.GetCurrentClassLogger();
         protected string Url;
 
-        private BaseService1() { }
+        private BaseService() { }
 
-        public BaseService1(string url)
+        public BaseService(string url)
         {
             if (!InternetCheck.IsConnectInternet())
             {
@@ -38,7 +38,7 @@ namespace SydaTia.Service
 
             if (!url.StartsWith("http"))
             {
-                url = string.Format("{0}/{1}", "https://api.conference.example", url);
+                url = string.Format("{0}/{1}", Properties.Settings.Default.ServerUrl, url);
             }
 
             this.Url = url;
@@ -206,7 +206,8 @@ namespace SydaTia.Service
         {
             try
             {
-                string parameters = ConvertInstanceToUrlParameters(data);
+                // GetSmsSupportedCountryList sends no fields (null).
+                string parameters = data == null ? string.Empty : ConvertInstanceToUrlParameters(data);
                 var requestUrl = string.Format("{0}?{1}", Url, parameters);
                 logger.Info(requestUrl);
                 var response = httpClient.GetAsync(requestUrl).Result;
