@@ -408,7 +408,7 @@ namespace SydaTia
             }
 
 
-            // Normal accounts cannot change capacity on edit, so the edit combo holds only the
+            // Shared-room accounts cannot change capacity on edit, so the edit combo holds only the
             // meeting's current capacity.
             if (App.AccountType == AccountType.Shared)
             {
@@ -553,7 +553,7 @@ namespace SydaTia
             minuteSelectComboBox.Visibility = isConfigMode ? Visibility.Visible : Visibility.Hidden;
             minuteSelectComboBoxForEditMeeting.Visibility = isConfigMode ? Visibility.Hidden : Visibility.Visible;
 
-            // For normal accounts the time, duration, capacity and start-ahead are locked on edit.
+            // For shared-room accounts the time, duration, capacity and start-ahead are locked on edit.
             // Other account types can still change them.
             if (App.AccountType == AccountType.Shared)
             {

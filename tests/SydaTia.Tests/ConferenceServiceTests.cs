@@ -53,10 +53,13 @@ namespace SydaTia.Tests
         public void LoginGivesTheAccountOrTheRefusal()
         {
             string errorMsg;
-            AccountInfoModel account = bob.GetAccountInfo(out errorMsg);
-            Assert.Equal(AccountType.Concurrent, account.AccountType);
-            Assert.Equal(20, account.MeetingMaxCapacity);
-            Assert.Equal("Bob", account.NickName);
+            AccountInfoModel account = alice.GetAccountInfo(out errorMsg);
+            Assert.Equal(AccountType.Exclusive, account.AccountType);
+            Assert.Equal("Alice", account.NickName);
+            Assert.True(account.IsSupportInterpretation);
+            Assert.False(account.SupportCustomWebcast);
+            Assert.Equal(100, account.PrivateMeetingRoomCapacity);
+            Assert.Equal(AccountType.Concurrent, bob.GetAccountInfo(out errorMsg).AccountType);
 
             Assert.Null(new ConferenceService("bob@demo", "wrong").GetAccountInfo(out errorMsg));
             Assert.Equal("The login name or the password is wrong.", errorMsg);

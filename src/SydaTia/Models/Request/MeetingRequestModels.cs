@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using SydaTia.Models.Response;
 
 namespace SydaTia.Models.Request
 {
@@ -107,55 +106,17 @@ namespace SydaTia.Models.Request
     /// <summary>
     /// A meeting to reserve or change; MeetingNumber is empty for a new one.
     /// </summary>
-    public class ConfInfoRequestModel : LoginRequestModel
+    public class ConfInfoRequestModel : MeetingInfoModel
     {
-        public ConfInfoRequestModel(string loginName, string password) : base(loginName, password)
+        public ConfInfoRequestModel(string loginName, string password)
         {
+            LoginName = loginName;
+            Password = password;
         }
 
-        public string MeetingNumber { get; set; }
+        public string LoginName { get; set; }
 
-        public string ConfName { get; set; }
-
-        [JsonConverter(typeof(UtcTimeConverter))]
-        public DateTime StartTime { get; set; }
-
-        /// <summary>
-        /// Minutes.
-        /// </summary>
-        public int Duration { get; set; }
-
-        public int ConfNumParties { get; set; }
-
-        public int SpanStartAhead { get; set; }
-
-        public string HostKey { get; set; }
-
-        public bool IsCycle { get; set; }
-
-        public bool EnableEnterpriseWebcast { get; set; }
-
-        public bool EnableCustomWebcast { get; set; }
-
-        public string StreamUrl { get; set; }
-
-        public string StreamKey { get; set; }
-
-        public string StreamWatchUrl { get; set; }
-
-        public bool? EnableWaitingRoom { get; set; }
-
-        public bool OnlyAuthenticatedUserCanJoin { get; set; }
-
-        public bool EnableWatermark { get; set; }
-
-        public bool EnableInterpretation { get; set; }
-
-        public OptionVideoHostStatus OptionVideoHostStatus { get; set; }
-
-        public OptionVideoParticipantsStatus OptionVideoParticipantsStatus { get; set; }
-
-        public OptionJbhStatus OptionJbhStatus { get; set; }
+        public string Password { get; set; }
     }
 
     public class GetConfByMeetingNumberRequestModel : LoginRequestModel
