@@ -921,6 +921,7 @@ namespace SydaTia
                                 window.ShowMessageBox(FindResource("appointment_modifyFailed").ToString(), errorMsg);
                                 // For non-concurrent edits, the original start time is put back
                                 // after a failed update.
+                                this.datePicker.SetDate(meetingStartTime);
                                 this.timeInput.SetTime(meetingStartTime);
                             }
                         }
@@ -1327,6 +1328,7 @@ namespace SydaTia
 
                 if (wnd.Confirmed)
                 {
+                    this.datePicker.SetDate(wnd.SelectedStartTime);
                     this.timeInput.SetTime(wnd.SelectedStartTime);
                     // FindIndex returns -1 when the chosen capacity is not in the list, which
                     // leaves the combo with no selection.

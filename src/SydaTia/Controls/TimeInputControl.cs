@@ -46,7 +46,8 @@ namespace SydaTia.Controls
         }
 
         /// <summary>
-        /// A minute off the 15-minute steps is kept until the user picks another.
+        /// A minute off the 15-minute steps is kept until the user picks another, also when the
+        /// user changes the hour.
         /// </summary>
         public void SetTime(DateTime time)
         {
@@ -60,12 +61,13 @@ namespace SydaTia.Controls
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             e.Handled = true;
-            if (isSettingTime || hourComboBox.SelectedIndex < 0 || minuteComboBox.SelectedIndex < 0)
+            if (isSettingTime || hourComboBox.SelectedIndex < 0)
             {
                 return;
             }
 
-            selectedTime = selectedTime.Date.AddHours(hourComboBox.SelectedIndex).AddMinutes(minuteComboBox.SelectedIndex * kMinuteStep);
+            int minute = minuteComboBox.SelectedIndex < 0 ? selectedTime.Minute : minuteComboBox.SelectedIndex * kMinuteStep;
+            selectedTime = selectedTime.Date.AddHours(hourComboBox.SelectedIndex).AddMinutes(minute);
             SelectedTimeChanged?.Invoke(selectedTime);
         }
     }
