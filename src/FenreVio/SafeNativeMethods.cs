@@ -414,6 +414,7 @@ namespace FenreVio
         /// 这个API返回Ture表明应用程序已经加入了会议，但不代表入会后视频会议UI已经呈现给了用户，因为应用程序有可能在等主持人批准入会；或主持人已经提前开始会议了但应用程序还在等待开始预约时间到。如果要确认当前会议状态，请使用GetMeetingStatus函数
         /// </note>
         [DllImport("bVideoSDK.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode)]
+        [return: MarshalAs(UnmanagedType.I1, SizeConst = 1)]
         internal extern static Boolean IsInMeetingNow();
 
         /// <summary>
@@ -761,6 +762,7 @@ namespace FenreVio
         /// 获取界面显示的结果
         /// </summary>
         [DllImport("bVideoSDK.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Unicode, ExactSpelling = true)]
+        [return: MarshalAs(UnmanagedType.I1, SizeConst = 1)]
         internal extern static Boolean getUICustomization(UICustomizationType type);
 
 
