@@ -76,7 +76,8 @@ namespace SydaTia
 
         private void OnPasteToMeetingTopic(object sender, DataObjectPastingEventArgs e)
         {
-            string text = e.DataObject.GetData(DataFormats.UnicodeText) as string;
+            // Content without Unicode text, such as an image, counts as an empty paste.
+            string text = e.DataObject.GetData(DataFormats.UnicodeText) as string ?? string.Empty;
 
             // Projected length after the paste: the current text, minus the selection that the
             // paste replaces, plus the pasted text. For example, 120 chars with 10 selected and 15
@@ -244,8 +245,8 @@ namespace SydaTia
         {
             BizDebugger dbg = new BizDebugger("AppointmentControl.Init");
 
-            // The past-time check is armed again each time the form is initialised. okBtn_Click
-            // clears it once the check has passed.
+            // The past-time check is armed each time the form is initialised, and it applies to
+            // every submit from the form.
             CheckStartTime = true;
 
             // The waiting room option is only offered to concurrent-site users. okBtn_Click uses
@@ -606,9 +607,6 @@ namespace SydaTia
                 return;
             }
 
-            // After the first pass, later submits from this form skip the past-time check until
-            // Init arms it again.
-            CheckStartTime = false;
             // A zero-length meeting is rejected here, before any capacity or webcast check.
             if (ConfInfo.Duration.TotalMinutes == 0)
             {
@@ -658,6 +656,7 @@ namespace SydaTia
                 }
                 else if (this.CustomWebcastRadioBtn.IsChecked == true)
                 {
+                    ConfInfo.EnableEnterpriseWebcast = false;
                     ConfInfo.EnableCustomWebcast = true;
 
                     ConfInfo.StreamUrl = this.StreamServerTextBox.Text;
@@ -1396,6 +1395,11 @@ namespace SydaTia
         {
             int hour = HourSelectList[hourSelectComboBox.SelectedIndex];
             int minute = MinuteSelectList[minuteSelectComboBox.SelectedIndex];
+            // As in okBtn_Click, the 0..59 combo wins in edit mode whenever it is the visible one.
+            if (OperateMode == AppointmentControlOperateMode.Edit && minuteSelectComboBoxForEditMeeting.Visibility == Visibility.Visible)
+            {
+                minute = MinuteSelectListForEditMeeting[minuteSelectComboBoxForEditMeeting.SelectedIndex];
+            }
 
             int durationInMin = hour * 60 + minute;
             int startAheadInMin = StartAheadSpanList[StartMeetingAheadComboBox.SelectedIndex];

@@ -161,8 +161,8 @@ namespace SydaTia
         }
 
         /// <summary>
-        /// Errors are logged and swallowed so that no exception crosses into native code; the full
-        /// length is still returned, so a failed write does not stop the transfer.
+        /// Errors are logged and swallowed so that no exception crosses into native code; a failed
+        /// write returns 0, which makes the native library stop the transfer with an error.
         /// </summary>
         private static uint HttpDownloadWriteFile(IntPtr data, uint size, uint memb, IntPtr userData)
         {
@@ -183,6 +183,7 @@ namespace SydaTia
             {
 
                 LogManager.GetCurrentClassLogger().Error(e);
+                return 0;
             }
 
             return length;
@@ -210,7 +211,8 @@ namespace SydaTia
 
         /// <summary>
         /// Creates or overwrites fileName before the request starts, so a failed download leaves a
-        /// partial or empty file behind. Returns 0 on success, because any other value throws.
+        /// partial or empty file behind. Returns 0 on success (HTTP 200); a native error throws a
+        /// network exception, a 407 a proxy exception, and any other status is returned.
         /// </summary>
         internal int DownloadFile(string address, string fileName)
         {
@@ -257,7 +259,11 @@ namespace SydaTia
                         NLog.LogManager.GetCurrentClassLogger().Error(errMessage);
                         throw new RalbeVikNetworkException(errMessage);
                     }
-                    return ret;
+                    if (responseCode == 407)
+                    {
+                        throw new RalbeVikProxyServerException();
+                    }
+                    return responseCode == 200 ? ret : responseCode;
                 }
             }
             catch (Exception e)

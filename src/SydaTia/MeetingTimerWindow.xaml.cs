@@ -240,9 +240,12 @@ namespace SydaTia
         void Timer_Tick(object sender, EventArgs e)
         {
             // TimeText can only be changed on the UI thread, so the increment and display run
-            // through the Dispatcher.
+            // through the Dispatcher. A tick still queued when reset or pause stopped the timer
+            // is dropped.
             this.Dispatcher.Invoke(new Action(() =>
             {
+                if (!this.mDataTimer.Enabled)
+                    return;
                 timerExeCount++;
                 TimeText.Text = sec_to_hms(timerExeCount);
             }));

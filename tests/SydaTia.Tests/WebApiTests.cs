@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
 using SydaTia.Models.Request;
 using SydaTia.Models.Response;
 using SydaTia.Service;
@@ -104,6 +106,15 @@ namespace SydaTia.Tests
             using (var service = new BaseService<SimpleResult>("appapi/noSuchCall"))
             {
                 Assert.Null(service.PostData(new CheckSiteSupportADRequestModel()));
+            }
+        }
+
+        [Fact]
+        public async Task AFailedDownloadReachesTheCaller()
+        {
+            using (var service = new BaseService<SimpleResult>("appapi/noSuchCall"))
+            {
+                await Assert.ThrowsAsync<InvalidOperationException>(() => service.Download(ServerUrl + "/missing", null, new MemoryStream(), CancellationToken.None));
             }
         }
 

@@ -11,6 +11,7 @@ using System.Net.Http.Headers;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace SydaTia.Service
 {
@@ -73,10 +74,9 @@ namespace SydaTia.Service
             }
         }
         /// <summary>
-        /// Because this is async void, the caller cannot await it, and an exception rethrown here
-        /// does not reach the caller's try block. Errors are still logged first.
+        /// Errors are logged and rethrown, so the caller sees them when it awaits the returned task.
         /// </summary>
-        public async void Download(string url, IProgress<double> progress, Stream writer, CancellationToken token)
+        public async Task Download(string url, IProgress<double> progress, Stream writer, CancellationToken token)
         {
             try
             {
@@ -302,9 +302,9 @@ namespace SydaTia.Service
                     if (!(value.GetType() == typeof(int) && (int)value == int.MinValue))
                     {
                         // The first letter is lowercased, e.g. UserId becomes userId. Values are
-                        // not URL-encoded.
+                        // URL-encoded, so "a&b" is sent as a%26b.
                         string key = pi.Name.Substring(0, 1).ToLower() + pi.Name.Substring(1);
-                        stringBuilder.AppendFormat("&{0}={1}", key, value ?? "");
+                        stringBuilder.AppendFormat("&{0}={1}", key, Uri.EscapeDataString(value.ToString()));
                     }
                 }
             }
