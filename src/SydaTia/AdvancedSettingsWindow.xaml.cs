@@ -167,11 +167,11 @@ namespace SydaTia
                 canCaptureAndUpload = false;
             }
 
-            string str21 = "canCaptureScreen = " + canCaptureScreen.ToString() +
+            string logMessage = "canCaptureScreen = " + canCaptureScreen.ToString() +
                 " canCaptureAndUpload = " + canCaptureAndUpload.ToString();
 
 
-            NLog.LogManager.GetCurrentClassLogger().Debug(str21);
+            NLog.LogManager.GetCurrentClassLogger().Debug(logMessage);
 
             if (!canCaptureScreen)
             {
@@ -217,11 +217,11 @@ namespace SydaTia
             // Example: a first shot at 09:30:00 on 2024-05-01 for topic T and meeting 123 gives
             // the folder "2024-05-01 09.30.00 T 123".
             string folderPath = time.ToString("yyyy-MM-dd HH.mm.ss") + " " + meetingName + " " + meetingID;
-            string str3 = "folderPath = " + folderPath;
+            string folderPathLine = "folderPath = " + folderPath;
             // This "folderPath =" line goes into logStringList and so into the log file.
             // ReadLogFromFile shows it only in the text view, because it does not split into four
             // parts.
-            logStringList.Add(str3);
+            logStringList.Add(folderPathLine);
             filepath = filepath + "\\" + folderPath;
             if (!Directory.Exists(filepath))
             {
@@ -244,19 +244,19 @@ namespace SydaTia
 
          
             NLog.LogManager.GetCurrentClassLogger().Debug("Dana--------101");
-            AppMessageBox messageBox1 = new AppMessageBox();
+            AppMessageBox successMessageBox = new AppMessageBox();
             NLog.LogManager.GetCurrentClassLogger().Debug("Dana--------102");
-            messageBox1.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+            successMessageBox.WindowStartupLocation = WindowStartupLocation.CenterScreen;
              NLog.LogManager.GetCurrentClassLogger().Debug("Dana--------103");
-            messageBox1.Message = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsSuccessTip").ToString();
+            successMessageBox.Message = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsSuccessTip").ToString();
             // The Yes and No labels are mapped onto Cancel and Confirm, so the CustomResult values
             // below follow those buttons and not their captions.
-            messageBox1.ButtonOption = MessageBoxButton.OKCancel;
-            messageBox1.CancelText = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsYesBtnText").ToString();
-            messageBox1.ConfirmText = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsNoBtnText").ToString();
-            messageBox1.ShowDialog();
+            successMessageBox.ButtonOption = MessageBoxButton.OKCancel;
+            successMessageBox.CancelText = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsYesBtnText").ToString();
+            successMessageBox.ConfirmText = System.Windows.Application.Current.TryFindResource("AdvancedSettingsWindow_ScreenshotsNoBtnText").ToString();
+            successMessageBox.ShowDialog();
             NLog.LogManager.GetCurrentClassLogger().Debug("Dana--------104");
-            int retCode = messageBox1.CustomResult;
+            int retCode = successMessageBox.CustomResult;
             NLog.LogManager.GetCurrentClassLogger().Debug("Dana--------105");
 
             //yes
@@ -567,15 +567,15 @@ namespace SydaTia
             // top can be negative when a monitor sits left of or above the primary one. Example:
             // 1920x1080 at (0,0) plus 1280x1024 at (-1280,0) gives origin (-1280,0) and a
             // 3200x1080 image.
-            int xxx = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.X);
-            int yyy = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.Y);
-            int ttt = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.X + screen.Bounds.Width);
-            int qqq = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.Y + screen.Bounds.Height);
-            int s_width = ttt - xxx;
-            int s_height = qqq - yyy;
+            int left = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.X);
+            int top = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.Y);
+            int right = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.X + screen.Bounds.Width);
+            int bottom = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.Y + screen.Bounds.Height);
+            int s_width = right - left;
+            int s_height = bottom - top;
 
-            x = xxx;
-            y = yyy;
+            x = left;
+            y = top;
             width = s_width;
             height = s_height;
 
@@ -695,7 +695,7 @@ namespace SydaTia
                 canCaptureAndUpload = false;
             }
 
-            string str21 = "IsInMeeting = " + isInMeeting.ToString() +
+            string logMessage = "IsInMeeting = " + isInMeeting.ToString() +
                 " IsHost = " + IsHost.ToString() +
                 " IsCohost = " + Iscohost.ToString() +
                 " canCaptureScreen = " + canCaptureScreen.ToString() +
@@ -703,7 +703,7 @@ namespace SydaTia
                 " canCaptureScreenNew = " + canCaptureScreenNew.ToString() +
                 " canCaptureAndUploadNew = " + canCaptureAndUploadNew.ToString();
 
-            NLog.LogManager.GetCurrentClassLogger().Debug(str21);
+            NLog.LogManager.GetCurrentClassLogger().Debug(logMessage);
 
             if (!canCaptureScreen)
             {

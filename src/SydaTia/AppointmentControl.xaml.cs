@@ -939,9 +939,9 @@ namespace SydaTia
             window.HideLoadingBox();
         }
 
-        private void timeInput_SelectedTimeChanged(DateTime obj)
+        private void timeInput_SelectedTimeChanged(DateTime selectedTime)
         {
-            this.datePicker.SetDate(obj);
+            this.datePicker.SetDate(selectedTime);
 
             UpdateMeetingRoomsCapacityInfo();
         }

@@ -16,14 +16,14 @@ namespace SydaTia
     internal class DownloadData
     {
         private List<byte> data = new List<byte>();
-        public void AddData(byte[] vs)
+        public void AddData(byte[] chunk)
         {
-            if (vs == null)
+            if (chunk == null)
             {
                 return;
             }
 
-            data.AddRange(vs);
+            data.AddRange(chunk);
         }
 
         public byte[] GetData()
@@ -55,8 +55,8 @@ namespace SydaTia
             byte[] buffer = new byte[length];
             Marshal.Copy(data, buffer, 0, (int)(length));
             GCHandle handle = (GCHandle)userData;
-            DownloadData cl = (DownloadData)handle.Target;
-            cl.AddData(buffer);
+            DownloadData downloadData = (DownloadData)handle.Target;
+            downloadData.AddData(buffer);
 
             return length;
         }

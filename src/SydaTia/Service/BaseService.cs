@@ -172,10 +172,10 @@ namespace SydaTia.Service
                 }
                 else if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var rr = response.Content.ReadAsStringAsync().Result;
-                    var result = JsonConvert.DeserializeObject<T>(rr);
+                    var responseText = response.Content.ReadAsStringAsync().Result;
+                    var result = JsonConvert.DeserializeObject<T>(responseText);
 
-                    logger.Info(rr);
+                    logger.Info(responseText);
                     return result;
                 }
                 else if (response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
@@ -213,18 +213,18 @@ namespace SydaTia.Service
                 var response = httpClient.GetAsync(requestUrl).Result;
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    var rr = response.Content.ReadAsStringAsync().Result;
+                    var responseText = response.Content.ReadAsStringAsync().Result;
 
-                    if (!String.IsNullOrEmpty(rr))
+                    if (!String.IsNullOrEmpty(responseText))
                     {
                         // The reply may contain the key "duration " with a trailing space, which
                         // would not map to a duration property. The key is renamed before
                         // deserializing.
-                        rr = rr.Replace("\"duration \":", "\"duration\":");
+                        responseText = responseText.Replace("\"duration \":", "\"duration\":");
                     }
-                    var result = JsonConvert.DeserializeObject<T>(rr);
+                    var result = JsonConvert.DeserializeObject<T>(responseText);
 
-                    logger.Info(rr);
+                    logger.Info(responseText);
                     return result;
                 }
                 else if (response.StatusCode == HttpStatusCode.ProxyAuthenticationRequired)
@@ -276,10 +276,10 @@ namespace SydaTia.Service
             var response = httpClient.PostAsync(Url, postData).Result;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var rr = response.Content.ReadAsStringAsync().Result;
-                var result = JsonConvert.DeserializeObject<T>(rr);
+                var responseText = response.Content.ReadAsStringAsync().Result;
+                var result = JsonConvert.DeserializeObject<T>(responseText);
 
-                logger.Info(rr);
+                logger.Info(responseText);
                 return result;
             }
             else
