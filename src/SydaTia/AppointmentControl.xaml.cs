@@ -1063,11 +1063,11 @@ namespace SydaTia
         {
             // A keystroke is rejected if it is not all letters and digits, or if it would make the
             // password longer than 10 characters after any selection is replaced.
-            bool isNorm = IsAlphabetic(e.Text);
+            bool isAlphanumeric = IsAlphanumeric(e.Text);
             bool isHandled = false;
 
             int newPswdLength = txtHostPassword.Text.Length - txtHostPassword.SelectionLength + e.Text.Length;
-            if (!isNorm || newPswdLength > 10)
+            if (!isAlphanumeric || newPswdLength > 10)
             {
                 isHandled = true;
             }
@@ -1100,7 +1100,7 @@ namespace SydaTia
             {
                 string strSrc = e.DataObject.GetData(typeof(string)) as string;
 
-                if (IsAlphabetic(strSrc))
+                if (IsAlphanumeric(strSrc))
                     isHandled = true;
 
                 if (isHandled && txtHostPassword.Text.Length - txtHostPassword.SelectionLength + strSrc.Length > 10)
@@ -1113,7 +1113,7 @@ namespace SydaTia
             }
         }
 
-        private bool IsAlphabetic(string s)
+        private bool IsAlphanumeric(string s)
         {
             // An empty string does not match, because the pattern needs at least one character.
             Regex pattern = new Regex("^[a-zA-Z0-9]+$");
