@@ -555,44 +555,30 @@ namespace SydaTia
 
         private bool Screenshots_SaveFile(string filepath)
         {
-            bool hr = true;
-            double x = SystemParameters.VirtualScreenLeft;
-            double y = SystemParameters.VirtualScreenTop;
-            double width = SystemParameters.VirtualScreenWidth;
-            double height = SystemParameters.VirtualScreenHeight;
-           
-
-            // Union of all monitor bounds in device pixels from Windows Forms. This replaces the
-            // WPF SystemParameters values above, which are in device-independent units. Left or
+            // Union of all monitor bounds in device pixels from Windows Forms, rather than the
+            // WPF SystemParameters values, which are in device-independent units. Left or
             // top can be negative when a monitor sits left of or above the primary one. Example:
             // 1920x1080 at (0,0) plus 1280x1024 at (-1280,0) gives origin (-1280,0) and a
             // 3200x1080 image.
-            int left = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.X);
-            int top = Screen.AllScreens.Min((System.Windows.Forms.Screen screen) => screen.Bounds.Y);
-            int right = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.X + screen.Bounds.Width);
-            int bottom = Screen.AllScreens.Max((System.Windows.Forms.Screen screen) => screen.Bounds.Y + screen.Bounds.Height);
-            int s_width = right - left;
-            int s_height = bottom - top;
+            int left = Screen.AllScreens.Min(screen => screen.Bounds.X);
+            int top = Screen.AllScreens.Min(screen => screen.Bounds.Y);
+            int right = Screen.AllScreens.Max(screen => screen.Bounds.X + screen.Bounds.Width);
+            int bottom = Screen.AllScreens.Max(screen => screen.Bounds.Y + screen.Bounds.Height);
 
-            x = left;
-            y = top;
-            width = s_width;
-            height = s_height;
-
-            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap((int)width, (int)height))
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(right - left, bottom - top))
             {
                 using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(image))
                 {
                     // Copies from the virtual-desktop origin into image point (0,0), so negative
                     // screen coordinates land at the image's top-left. Save infers PNG from
                     // nothing; with no format given, System.Drawing writes PNG.
-                    g.CopyFromScreen((int)x, (int)y, 0, 0, new System.Drawing.Size(image.Width, image.Height));
+                    g.CopyFromScreen(left, top, 0, 0, new System.Drawing.Size(image.Width, image.Height));
                     image.Save(filepath);
 
                 }
             }
 
-            return hr;
+            return true;
         }
 
         private void PathEdit_TextChanged(object sender, RoutedEventArgs e)
@@ -813,7 +799,6 @@ namespace SydaTia
                             iconPath = "pack://application:,,,/images/AdvanceSetting_ScreenshotsAuto.png";
                         }
 
-                        int ccc = Path.Split(new[] { "\\" }, StringSplitOptions.RemoveEmptyEntries).Count();
                         string resultS;
                         if (Result == "Success")
                         {
@@ -887,11 +872,9 @@ namespace SydaTia
         private void UpdateLogTextBox()
         {
             LogTextBox.Text = "";
-            var lst = logStringList;
-
-            for (var i = 0; i < lst.Count; i++)
+            for (var i = 0; i < logStringList.Count; i++)
             {
-                LogTextBox.Text += lst[i];
+                LogTextBox.Text += logStringList[i];
                 LogTextBox.Text += "\n";
             }
 

@@ -380,7 +380,7 @@ namespace SydaTia
             // The handler is called directly because setting IsChecked to a value it already holds
             // raises no event. Without the call the password box visibility could stay out of
             // step.
-            hostPassword.IsChecked = !string.IsNullOrEmpty(ConfInfo.HostKey) ? true : false;
+            hostPassword.IsChecked = !string.IsNullOrEmpty(ConfInfo.HostKey);
             cbxIsCycle.IsChecked = appointmentInfo.IsCycle;
             hostPassword_Checked(null, null);
 

@@ -90,14 +90,12 @@ namespace SydaTia
             }
             else if ((int)TIMER_RUN_MODE.WATER_WINDOW == this.mRunMode)
             {
-                double WindowWidthValue = SystemParameters.WorkArea.Width;
-                double WindowHeigthValue = SystemParameters.WorkArea.Height;
                 //自定义设置窗体
                 this.WindowStartupLocation = WindowStartupLocation.Manual;
                 this.Left = 30;
                 // Keeps the window 30 from the left and bottom of the work area. A 1040-high work
                 // area gives Top = 1040 - 40 - 30 = 970.
-                this.Top = WindowHeigthValue - this.Height - 30;
+                this.Top = SystemParameters.WorkArea.Height - this.Height - 30;
                 this.ShowSingleWindow();
             }
             else if ((int)TIMER_RUN_MODE.WINDOW_MIXED == this.mRunMode)
@@ -182,7 +180,6 @@ namespace SydaTia
         {
             String logInfo = "ChangeTimerState = " + nState.ToString();
             NLog.LogManager.GetCurrentClassLogger().Debug(logInfo);
-            bool nNeedReset = false;
             if (nState == 0)//reset timer
             {
                 this.PauseBtn.Visibility = Visibility.Hidden;
@@ -209,7 +206,7 @@ namespace SydaTia
                 if (this.mDataTimer != null)
                     this.mDataTimer.Stop();
             }
-            return nNeedReset;
+            return false;
         }
 
         private void PlayBtn_Click(object sender, RoutedEventArgs e)
