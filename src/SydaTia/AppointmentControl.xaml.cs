@@ -962,9 +962,9 @@ namespace SydaTia
             {
                 if (hourSelectComboBox.SelectedIndex == 0 && minuteSelectComboBoxForEditMeeting.SelectedIndex == 0)
                 {
-                    // Index 15 in the 0..59 list is 15 minutes, the same result as index 1 in the
-                    // normal list.
-                    minuteSelectComboBoxForEditMeeting.SelectedIndex = 15;
+                    // Index kMinuteStep in the 0..59 list is 15 minutes, the same result as index 1
+                    // in the normal list.
+                    minuteSelectComboBoxForEditMeeting.SelectedIndex = kMinuteStep;
                     return;
                 }
             }
